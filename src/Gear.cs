@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class Gear : MonoBehaviour {
+
+    public static bool Reversegrear;
+    public static bool forwardgera = true;
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+
+        // Each branch only sets its flag to true; neither flag is ever cleared here.
+        if (gameObject.GetComponent<UnityEngine.UI.Slider>().value == 1f)
+        {
+            Reversegrear = true;
+          
+      
+        }
+        else if (gameObject.GetComponent<UnityEngine.UI.Slider>().value == 0f)
+        {
+            forwardgera = true;
+          
+   
+        }
+	}
+}
