@@ -43,7 +43,9 @@ public class GameTests
 
     static int[] ShownPanels(string name, int count) => Enumerable.Range(0, count).Where(i => Shown(name + i)).ToArray();
 
-    int Printed(string line) => output.ToString().Split('\n').Count(l => l.StartsWith(line));
+    string[] Lines => output.ToString().Split('\n');
+
+    int Printed(string line) => Lines.Count(l => l.StartsWith(line));
 
     static void Level(int number)
     {
@@ -208,7 +210,7 @@ public class GameTests
         Run("click CarSelectionManager.SelectionBack", "click GuiManager.Openlinks Rate", "click GuiManager.Openlinks Gif1", "click GuiManager.Openlinks Gif2");
         Level(1);
         Run("click GameManager.GameManagerButtons rate");
-        Assert.Equal(4, output.ToString().Split('\n').Where(l => l.StartsWith("Application.OpenURL: opening https://")).Distinct().Count());
+        Assert.Equal(4, Lines.Where(l => l.StartsWith("Application.OpenURL: opening https://")).Distinct().Count());
     }
 
     [Fact]
