@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class Gear : MonoBehaviour {
 
-    public static bool Reversegrear;
-    public static bool forwardgera = true;
+    public static bool Reversegear;
+    public static bool forwardgear = true;
 	// Use this for initialization
 	void Start () {
 	
@@ -15,13 +15,13 @@ public class Gear : MonoBehaviour {
         // Each branch only sets its flag to true; neither flag is ever cleared here.
         if (gameObject.GetComponent<UnityEngine.UI.Slider>().value == 1f)
         {
-            Reversegrear = true;
+            Reversegear = true;
           
       
         }
         else if (gameObject.GetComponent<UnityEngine.UI.Slider>().value == 0f)
         {
-            forwardgera = true;
+            forwardgear = true;
           
    
         }

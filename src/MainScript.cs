@@ -50,10 +50,10 @@ public class MainScript : MonoBehaviour {
 			camobj.SetActive (false);
 			GameManager.turnoffcam = false;
 		}
-		if (Gear.Reversegrear) {
+		if (Gear.Reversegear) {
 			reversecam.SetActive (true);
-			Gear.Reversegrear = false;
-		} else if (Gear.forwardgera) {
+			Gear.Reversegear = false;
+		} else if (Gear.forwardgear) {
 			reversecam.SetActive (false);
 		}
 

@@ -22,7 +22,7 @@ public class GameTests
         CarSelectionManager.bluecar = CarSelectionManager.whitecar = CarSelectionManager.redcar = false;
         CarSelectionManager.uptolevelselection = GameManager.nextl = GameManager._lvlcomplete = GameManager.turnoffcam = false;
         MainScript.parktriggered = MainScript.ishandbreakpressed = MainScript.carparked = MainScript.lf = false;
-        Gear.Reversegrear = Cameramove.cameraat360 = false;
+        Gear.Reversegear = Cameramove.cameraat360 = false;
         Console.SetOut(output);
         Game.Start();
     }
