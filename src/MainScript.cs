@@ -9,7 +9,7 @@ public class MainScript : MonoBehaviour {
 	public GameObject camobj;
 	public GameObject[] yparking;
 	public GameObject[] tparking;
-	public static bool ishandbreakpressed;
+	public static bool ishandbrakepressed;
 	public static bool  carparked;
 	public GameObject reversecam;
 	public static bool nextl;
@@ -59,10 +59,10 @@ public class MainScript : MonoBehaviour {
 
 		// Parking finishes only when the car is inside the zone and the handbrake was pressed
 		// through the park button, in either order.
-		if (parktriggered && ishandbreakpressed) {
+		if (parktriggered && ishandbrakepressed) {
 			Invoke ("finalparking", 0f);
 			parktriggered = false;
-			ishandbreakpressed = false;
+			ishandbrakepressed = false;
 
 			// Stays true after parking, so from then on every frame schedules another camera
 			// activation two seconds later.
@@ -101,7 +101,7 @@ public class MainScript : MonoBehaviour {
 		// early.
 		if (parktriggered) {
 			GameObject.FindGameObjectWithTag ("handbrake").GetComponent<RCC_UIController> ().pressing = true;
-			ishandbreakpressed = true;
+			ishandbrakepressed = true;
 			}
 
 

@@ -21,7 +21,7 @@ public class GameTests
         GuiManager.lvlNumber = GuiManager.CurrentBike = 0;
         CarSelectionManager.bluecar = CarSelectionManager.whitecar = CarSelectionManager.redcar = false;
         CarSelectionManager.uptolevelselection = GameManager.nextl = GameManager._lvlcomplete = GameManager.turnoffcam = false;
-        MainScript.parktriggered = MainScript.ishandbreakpressed = MainScript.carparked = MainScript.lf = false;
+        MainScript.parktriggered = MainScript.ishandbrakepressed = MainScript.carparked = MainScript.lf = false;
         Gear.Reversegear = Cameramove.cameraat360 = false;
         Console.SetOut(output);
         Game.Start();
