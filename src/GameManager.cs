@@ -24,7 +24,7 @@ public class GameManager : MonoBehaviour {
     public Text levelcoinstext;
     public int levelcoinsint = 0;
 
-    public static bool nextl = false;
+    public static bool nextlevel = false;
 
     public static bool _lvlcomplete = false;
 
@@ -105,12 +105,12 @@ public class GameManager : MonoBehaviour {
             AudioListener.pause = false;
         }
 
-        if (MainScript.lf)
+        if (MainScript.levelfailed)
         {
 
-            // Invoke waits in scaled time; clearing lf keeps one call queued per failure.
+            // Invoke waits in scaled time; clearing levelfailed keeps one call queued per failure.
             Invoke("levelfailed", 2);
-            MainScript.lf = false;
+            MainScript.levelfailed = false;
         }
 
 
@@ -258,7 +258,7 @@ public class GameManager : MonoBehaviour {
             GameplayPanels[0].SetActive(false);
             Application.LoadLevel("MainMenu");
             // Static, so MainMenu can read it after loading.
-            nextl = true;
+            nextlevel = true;
            
             Time.timeScale = 1;
         }

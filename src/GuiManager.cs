@@ -88,9 +88,9 @@ public class GuiManager : MonoBehaviour
         }
         // Opens level selection once and then clears the flag so that later frames do not force it
         // again.
-        if (GameManager.nextl == true)
+        if (GameManager.nextlevel == true)
         {
-            GameManager.nextl = false;
+            GameManager.nextlevel = false;
             Guipanels[1].SetActive(true);
             Guipanels[0].SetActive(false);
         }

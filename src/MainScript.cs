@@ -12,8 +12,8 @@ public class MainScript : MonoBehaviour {
 	public static bool ishandbrakepressed;
 	public static bool  carparked;
 	public GameObject reversecam;
-	public static bool nextl;
-	public static bool lf;
+	public static bool nextlevel;
+	public static bool levelfailed;
 	public AudioClip clapping;
 	AudioSource audio;
 	public static int gothitnow;
@@ -35,14 +35,14 @@ public class MainScript : MonoBehaviour {
 		if (GuiManager.lvlNumber > 0 && GuiManager.lvlNumber < 11) {
 			if (gothitnow >= 2) {
 				hitcamera.SetActive (true);
-				lf = true;
+				levelfailed = true;
 				gothitnow = 0;
 			}
 
 			}
 			else if(gothitnow >= 3) {
 				hitcamera.SetActive (true);
-				lf = true;
+				levelfailed = true;
 				gothitnow = 0;
 			}
 

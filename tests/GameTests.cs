@@ -20,8 +20,8 @@ public class GameTests
         AudioListener.pause = false;
         GuiManager.lvlNumber = GuiManager.CurrentBike = 0;
         CarSelectionManager.bluecar = CarSelectionManager.whitecar = CarSelectionManager.redcar = false;
-        CarSelectionManager.uptolevelselection = GameManager.nextl = GameManager._lvlcomplete = GameManager.turnoffcam = false;
-        MainScript.parktriggered = MainScript.ishandbrakepressed = MainScript.carparked = MainScript.lf = false;
+        CarSelectionManager.uptolevelselection = GameManager.nextlevel = GameManager._lvlcomplete = GameManager.turnoffcam = false;
+        MainScript.parktriggered = MainScript.ishandbrakepressed = MainScript.carparked = MainScript.levelfailed = false;
         Gear.Reversegear = Cameramove.cameraat360 = false;
         Console.SetOut(output);
         Game.Start();
