@@ -141,8 +141,7 @@ public class GuiManager : MonoBehaviour
         PlayerPrefs.SetInt("bike", CurrentBike);
         // Price is index times 5000, so index 2 shows "10000 $". PurchasBike charges the same
         // amounts.
-        int price1=(CurrentBike*5000);
-        price.text = price1.ToString()+" $";
+        price.text = (CurrentBike * 5000).ToString() + " $";
         // Vehicle 0 needs no unlock and is always playable.
         if (CurrentBike == 0)
         {
@@ -213,8 +212,7 @@ public class GuiManager : MonoBehaviour
         }
         Bikes[CurrentBike].SetActive(true);
         PlayerPrefs.SetInt("bike", CurrentBike);
-        int price1 = (CurrentBike * 5000);
-        price.text = price1.ToString() + " $";
+        price.text = (CurrentBike * 5000).ToString() + " $";
         if (CurrentBike == 0)
         {
             play_button.SetActive(true);
